@@ -85,7 +85,7 @@ public static class Physics
 {
     static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-    // The nearest enabled collider on the mask's layers within the distance; a miss takes a negative root.
+    // The nearest enabled collider on the mask's layers within the distance; a ray passing by gets NaN.
     public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
     {
         hitInfo = new RaycastHit();
@@ -113,7 +113,8 @@ public static class Physics
         {
             foreach (Collider other in colliders.Where(other => other != self && (other.transform.position - self.transform.position).magnitude < other.radius + self.radius))
             {
-                bool first = now.Add((self, other)) && !touching.Contains((self, other));
+                now.Add((self, other));
+                bool first = !touching.Contains((self, other));
                 if (self.isTrigger || other.isTrigger)
                 {
                     if (first)
