@@ -169,17 +169,18 @@ public class NavMeshAgent : Behaviour
     internal void Move()
     {
         float step = speed * Time.deltaTime;
-        if (!hasPath || remainingDistance == 0)
+        float left = remainingDistance;
+        if (!hasPath || left == 0)
         {
             return;
         }
-        if (remainingDistance <= step)
+        if (left <= step)
         {
             transform.position = new Vector3(destination.x, transform.position.y, destination.z);
         }
         else
         {
-            transform.position += Way() * (step / remainingDistance);
+            transform.position += Way() * (step / left);
         }
     }
 }
