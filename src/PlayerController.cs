@@ -85,7 +85,7 @@ public class PlayerController : MonoBehaviour
                 empujeMovement = empujeRay.direction * empujeDistance;
 
                 caretaEmpujado.GetComponent<Rigidbody>().MovePosition(caretaEmpujado.transform.position + empujeMovement);
-                caretaEmpujado.transform.rotation.SetLookRotation(transform.position);
+                caretaEmpujado.transform.rotation = Quaternion.LookRotation(transform.position - caretaEmpujado.transform.position);
                 animCareta.SetBool("bailando", false);
                 caretaEmpujado.GetComponent<AudioSource>().Play();
                 animCareta.SetTrigger("Empujado");

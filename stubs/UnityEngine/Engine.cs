@@ -182,11 +182,6 @@ public struct Quaternion
     {
         return new Quaternion { forward = forward };
     }
-
-    public void SetLookRotation(Vector3 view)
-    {
-        forward = view;
-    }
 }
 
 public class AudioSource : Behaviour
