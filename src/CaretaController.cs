@@ -88,6 +88,6 @@ public class CaretaController : MonoBehaviour
     void startAgite()
     {
         caretaAnim.SetBool("isRocked", true);
-        GetComponent<Rigidbody>().MoveRotation(Quaternion.LookRotation(DJposition.position));
+        GetComponent<Rigidbody>().MoveRotation(Quaternion.LookRotation(DJposition.position - transform.position));
     }
 }
