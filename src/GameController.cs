@@ -242,9 +242,8 @@ public class GameController : MonoBehaviour
     {
         float i = 0;
 
-        // With healthLevelTotal at 100 this equals healthLevel, and any other total scales the
-        // shown percentage.
-        i = (healthLevel * healthLevelTotal) / 100;
+        // The level is shown as a fraction of healthLevelTotal, for example 50 of 200 gives 25%.
+        i = (healthLevel * 100) / healthLevelTotal;
         
         healthText.text = Mathf.Round(i) + "%";
         healthGauge.value = i;
