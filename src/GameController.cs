@@ -255,8 +255,7 @@ public class GameController : MonoBehaviour
         {
             restart = true;
             inGame = false;
-            Vector3 vector = new Vector3(-90, 520, -360);
-            DJDoor.transform.localEulerAngles = vector;
+            DJDoor.transform.localEulerAngles = new Vector3(-90, 520, -360);
             winText.SetActive(true);
         }
         // Losing keeps the clock frozen at 0 and slows time to a quarter, but leaves inGame set.
