@@ -202,10 +202,8 @@ public class GameController : MonoBehaviour
 
     void updateAgitePoints ()
     {
-        float agiteDisplay = 0;
-
         // The level is shown as a fraction of all dancers, for example 3 of 12 gives 25%.
-        agiteDisplay = agiteLevel / agiteLevelTotal;
+        float agiteDisplay = agiteLevel / agiteLevelTotal;
         agiteText.text = (agiteDisplay * 100).ToString("0") + "%";
         agiteGauge.value = agiteDisplay * 100;
         changeBGMvolume();
@@ -240,13 +238,11 @@ public class GameController : MonoBehaviour
 
     void updateHealthPoints()
     {
-        float i = 0;
-
         // The level is shown as a fraction of healthLevelTotal, for example 50 of 200 gives 25%.
-        i = (healthLevel * 100) / healthLevelTotal;
+        float healthDisplay = (healthLevel * 100) / healthLevelTotal;
         
-        healthText.text = Mathf.Round(i) + "%";
-        healthGauge.value = i;
+        healthText.text = Mathf.Round(healthDisplay) + "%";
+        healthGauge.value = healthDisplay;
     }
 
     void checkGameEnd()
@@ -299,19 +295,16 @@ public class GameController : MonoBehaviour
 
     void changeBGMvolume ()
     {
-        float caretaVol = 0f;
-        float rockVol = 0f;
-
         // The calm track fades as the gauge fills, for example max 1 and gauge 25 gives 0.75 calm
         // and 0.25 rock.
-        caretaVol = maxMusicVolume - agiteGauge.value * maxMusicVolume / 100;
+        float caretaVol = maxMusicVolume - agiteGauge.value * maxMusicVolume / 100;
         // At a full gauge the calm volume would be 0, so it is reset here and then swapped to full
         // rock below.
         if (caretaVol == 0)
         {
             caretaVol = maxMusicVolume;
         }
-        rockVol = maxMusicVolume - caretaVol;
+        float rockVol = maxMusicVolume - caretaVol;
         // At exactly half excitement the offset tilts the mix toward the rock track.
         if (caretaVol == rockVol)
         {
