@@ -156,17 +156,15 @@ public class GameController : MonoBehaviour
 
         if (arrayLength > 0)
         {
-            // k is 1, so each pass calms at most one randomly chosen rocked dancer.
-            int k = 1;
-            int i = 0;
-            int j = 0;
-            for (i = 0; i < k; i++)
+            // caretasToUnrock is 1, so each pass calms at most one randomly chosen rocked dancer.
+            int caretasToUnrock = 1;
+            for (int i = 0; i < caretasToUnrock; i++)
             {
-                j = Random.Range(0, arrayLength);
-                if (rockedCaretas[j].tag == "RockedCareta")
+                int index = Random.Range(0, arrayLength);
+                if (rockedCaretas[index].tag == "RockedCareta")
                 {
                     decreaseAgite(1);
-                    rockedCaretas[j].GetComponent<CaretaController>().unRockCareta();
+                    rockedCaretas[index].GetComponent<CaretaController>().unRockCareta();
                 }
             }
         }
