@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PlayerController : MonoBehaviour
 {
-    public float empujeRate; // How much delay between each empujeRate.
+    public float empujeRate; // How much delay between each Empuje.
     public float verbalRate; // How much delay between each Verbal.
     public float range; // Range of the Empuje.
     public float empujeDistance;
